@@ -6,16 +6,13 @@ using BrivaRix.HiGame.Controller;
 using BrivaRix.HiGame.View;
 using BrivaRix.HiGame.View.Data;
 
-using BrivaRix.CallaVikView.Data;
+using BrivaRix.CallaVik.View.Data;
 using BrivaRix.CallaVikView.WordJumblePlaySDK;
-using BrivaRix.CallaVikView.WordJumblePlaySDK.Data;
 using BrivaRix.UIFramework;
 
 using UnityEngine;
 using Sprite = UnityEngine.Sprite;
 
-using BrivaRix.CommonModel;
-using HiStudioGames.Analytics;
 /// <summary>
 /// 认识界面与逻辑之间的通讯
 /// </summary>
@@ -92,7 +89,7 @@ public class PlayViewManager
     {
         Path = "UIPrefabs/LevelCompleteUI/LevelCompleteUI",
         UIType = UIType.PopUp,
-        UIData = new LevelCompleteUIData(),
+        UIData = new LevelCompleteUI1Data(),
     };
     public static WindowData GetGameUIWindowData(GameMainUIData uiData)
     {
@@ -137,7 +134,7 @@ public class PlayViewManager
         };
         return windowData;
     }
-    public static WindowData GetLevelCompleteUIWindowData(LevelCompleteUIData uiData)
+    public static WindowData GetLevelCompleteUIWindowData(LevelCompleteUI1Data uiData)
     {
         WindowData windowData = new WindowData
         {

@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 using DG.Tweening;
-using BrivaRix.Analytics;
 using BrivaRix.Common.Interface;
-using BrivaRix.CallaVik.Bean;
 using BrivaRix.CallaVik.Controller;
 using BrivaRix.CallaVik.Model;
-using BrivaRix.CallaVik.Report;
 using BrivaRix.CallaVik.WordJumblePlaySDK;
 using BrivaRix.CallaVikView.WordJumblePlaySDK;
 using BrivaRix.UIFramework;
@@ -824,6 +821,7 @@ public class PlayViewController : MonoSingleton<PlayViewController>, IPlayViewCo
     {
         //面板刷新
         RefreshUI(data.ThemeInfo, tempPlayController.GetThemeState());
+        LockTouce(false);
     }
 
     #endregion

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Misc;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;

@@ -1,9 +1,11 @@
+using BrivaRix.UIFramework;
+
 namespace BrivaRix.CallaVik.View.Data
 {
     /// <summary>
     /// 关卡完成界面参数
     /// </summary>
-    public class LevelCompleteUI1Data
+    public class LevelCompleteUI1Data : IUIData
     {
         /// <summary>
         /// 玩家最新等级
