@@ -432,6 +432,7 @@ public class PlayViewController : MonoSingleton<PlayViewController>, IPlayViewCo
     {
         Singleton<PlayViewAudioController>.Instance.PlayExtraCollectAudio();
         tempPlayController.CollectExtraReward();
+        RefreshUI();
     }
 
     /// <summary>
