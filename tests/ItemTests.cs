@@ -6,15 +6,6 @@ using Xunit;
 
 public class ItemTests
 {
-    private static void FinishLevelOne(Player player)
-    {
-        player.Swap(0, 1);
-        player.Swap(1, 2);
-        player.Swap(3, 5);
-        player.Swap(4, 5);
-        player.Run("wait 4", "tap NextBtn", "wait 1");
-    }
-
     [Fact]
     public void Hint_UsesOwnedThenCoins_OutlinesThePair_IdleEffectAfter15s()
     {
@@ -38,13 +29,17 @@ public class ItemTests
     public void SuperHint_FillsFirstRow_LocksTouchWhilePlaying()
     {
         Player player = TestGame.Start();
-        FinishLevelOne(player);
+        player.FinishLevelOne();
+        player.Run("wait 4", "tap NextBtn", "wait 1");
         player.Run("tap SuperHintBtn");
         Assert.True(PlayViewController.Instance.GetLockState());
         player.Run("wait 3");
         Assert.False(PlayViewController.Instance.GetLockState());
         Assert.Equal("PEAR", player.Letters(4));
-        Assert.Equal("GameUI_Card_Bg_Color_1", player.Card(0).background.sprite.name);
+        for (int i = 0; i < 4; i++)
+        {
+            Assert.Equal("GameUI_Card_Bg_Color_1", player.Card(i).background.sprite.name);
+        }
         Assert.False(player.Card(0).tempWordData.TouchEnable);
     }
 
@@ -52,7 +47,8 @@ public class ItemTests
     public void SuperHint_WithoutItemOrCoins_ChangesNothingAndUnlocks()
     {
         Player player = TestGame.Start();
-        FinishLevelOne(player);
+        player.FinishLevelOne();
+        player.Run("wait 4", "tap NextBtn", "wait 1");
         TestGame.Rules().SuperHintCount = 0;
         TestGame.Rules().Coin = 10;
         player.Run("tap SuperHintBtn", "wait 2");

@@ -51,10 +51,7 @@ public class LayoutTests
         Assert.False(player.Find("WheelBtn").GetComponent<Button>().interactable);
         PlayViewController.Instance.LockTouce(false);
 
-        player.Swap(0, 1);
-        player.Swap(1, 2);
-        player.Swap(3, 5);
-        player.Swap(4, 5);
+        player.FinishLevelOne();
         Assert.False(player.Shown("TurntableMiniUI(Clone)"));
 
         player.Run("wait 4", "tap NextBtn", "wait 1");

@@ -49,10 +49,7 @@ public class SwapTests
     public void FinishingLevel_OpensLevelComplete_NextStartsLevelTwo()
     {
         Player player = TestGame.Start();
-        player.Swap(0, 1);
-        player.Swap(1, 2);
-        player.Swap(3, 5);
-        player.Swap(4, 5);
+        player.FinishLevelOne();
         Assert.True(PlayViewController.Instance.GetLockState());
         player.Run("wait 4");
         Assert.True(player.Shown("LevelCompleteUI"));

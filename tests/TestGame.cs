@@ -44,6 +44,15 @@ public static class TestGame
         return player.Run("tap " + a, "tap " + b, "wait 0.6");
     }
 
+    /// <summary>Spells CAT and DOG: the last swap finishes level 1.</summary>
+    public static void FinishLevelOne(this Player player)
+    {
+        player.Swap(0, 1);
+        player.Swap(1, 2);
+        player.Swap(3, 5);
+        player.Swap(4, 5);
+    }
+
     public static string Letters(this Player player, int count)
     {
         string tempText = "";

@@ -321,7 +321,7 @@ namespace BrivaRix.CallaVik.Controller
         }
 
         /// <summary>
-        /// 填好第一未完成行：得到字母的格子 Correct，被换走字母的格子 TurnToTemp，序号为步数
+        /// 填好第一未完成行：得到字母的格子 Correct，行外被换走字母的格子 TurnToTemp，序号为步数
         /// </summary>
         public void SuperHint(Action<SuperHintUIData> callback, Action<bool> useState)
         {
@@ -347,7 +347,8 @@ namespace BrivaRix.CallaVik.Controller
                     tempFrom.CellText = tempCell.CellText;
                     tempCell.CellText = tempNeed;
                     tempSteps[tempCell.Id] = new KeyValuePair<CardState, int>(CardState.Correct, tempStep);
-                    tempSteps[tempFrom.Id] = new KeyValuePair<CardState, int>(CardState.TurnToTemp, tempStep);
+                    // 本行的格子最终都会拿到自己的字母
+                    tempSteps[tempFrom.Id] = new KeyValuePair<CardState, int>(tempFrom.Pos.x == tempRowIndex ? CardState.Correct : CardState.TurnToTemp, tempStep);
                     tempStep++;
                 }
 
