@@ -18,8 +18,6 @@ namespace UnityEngine
         internal static int importing;
         internal static long frame;
         internal static double Now => frame * (double)FrameTime;
-        /// <summary>Exceptions thrown by game code inside Awake/Start/Update/coroutines (also printed).</summary>
-        public static readonly List<Exception> Errors = new List<Exception>();
 
         /// <summary>Clears the scene, the imported prefabs and loaded assets, time and the random seed.</summary>
         public static void Reset()
@@ -28,7 +26,6 @@ namespace UnityEngine
             objects.Clear();
             destroyQueue.Clear();
             routines.Clear();
-            Errors.Clear();
             frame = 0;
             importing = 0;
             Time.time = 0;
@@ -224,12 +221,7 @@ namespace UnityEngine
     {
         public static void Log(object message) => Console.WriteLine(message);
 
-        /// <summary>Prints the exception and keeps it in Engine.Errors.</summary>
-        public static void LogException(Exception exception)
-        {
-            Engine.Errors.Add(exception);
-            Console.WriteLine(exception);
-        }
+        public static void LogException(Exception exception) => Console.WriteLine(exception);
     }
 
     /// <summary>Seeded on Engine.Reset, so runs repeat.</summary>

@@ -59,7 +59,7 @@ namespace UnityEngine
 
         static GameObject CloneTree(GameObject src, Dictionary<object, object> map)
         {
-            var go = new GameObject(src.name, false) { tag = src.tag, activeSelf = src.activeSelf };
+            var go = new GameObject(src.name) { tag = src.tag, activeSelf = src.activeSelf };
             map[src] = go;
             foreach (var c in src.components)
             {
@@ -131,8 +131,7 @@ namespace UnityEngine
         public bool activeSelf { get; internal set; } = true;
         public Transform transform { get; }
 
-        public GameObject(string name) : this(name, true) { }
-        internal GameObject(string name, bool withTransform)
+        public GameObject(string name)
         {
             this.name = name;
             live = Engine.importing == 0;
