@@ -171,7 +171,7 @@ public class PlayViewController : MonoSingleton<PlayViewController>, IPlayViewCo
             SuperHintShow = tempPlayController.maxLevelId >= Singleton<InitDataController>.Instance.OpenSuperHintLevel,
             BannerAdPosType = tempPlayController.BannerType,
             BannerHeight = tempPlayController.bannerHeight,
-            TopSafeArea = (int) Screen.safeArea.yMin,
+            TopSafeArea = (int) (Screen.height - Screen.safeArea.yMax),
             BgResourcesId = tempPlayController.GetBgResourcesId(),
             ExtraShow = tempPlayController.CanOpenExtraButton()
         };

@@ -106,6 +106,7 @@ public class ItemTests
         List<bool> results = new List<bool>();
         PlayViewController.Instance.OnClickHint(x => results.Add(x));
         PlayViewController.Instance.OnClickClueAsync(x => results.Add(x));
+        Assert.False(PlayViewController.Instance.GetLockState());
         TestGame.Rules().Coin = 0;
         PlayViewController.Instance.OnClickHint(x => results.Add(x));
         PlayViewController.Instance.LockTouce(true);

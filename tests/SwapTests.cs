@@ -13,6 +13,14 @@ public class SwapTests
         player.Swap(0, 1);
         Assert.Equal("CTAOGD", player.Letters(6));
 
+        // A move started while a return move runs keeps the card's state.
+        CardState tempState = player.Card(2).tempWordData.NowCardState;
+        player.Card(2).ResetMove();
+        player.Card(2).ResetMove();
+        player.Card(2).MakeMoveUp();
+        player.Run("wait 0.5");
+        Assert.Equal(tempState, player.Card(2).tempWordData.NowCardState);
+
         player.Run("tap 2", "wait 0.5", "tap 2", "wait 0.5", "tap 0", "wait 0.6");
         Assert.Equal("CTAOGD", player.Letters(6));
     }

@@ -11,7 +11,7 @@ namespace DG.Tweening
     /// duration (eased by the curve when set, else linear), then calls OnComplete once.</summary>
     public class Tween
     {
-        readonly UnityEngine.Object target;
+        internal readonly UnityEngine.Object target;
         readonly float duration;
         readonly Func<Action<float>> begin;
         Action<float> apply;
@@ -82,10 +82,18 @@ namespace DG.Tweening
             }
             tweens.RemoveAll(t => t.dead);
         }
+
+        internal static void Kill(UnityEngine.Object target)
+        {
+            if (runner != null) foreach (var t in runner.tweens) if (t.target == target) t.Kill();
+        }
     }
 
     public static class ShortcutExtensions
     {
+        /// <summary>Kills every tween on the target.</summary>
+        public static void DOKill(this Component target) => TweenRunner.Kill(target);
+
         public static Tween DOScale(this Transform t, Vector3 endValue, float duration) =>
             new Tween(t, duration, () => { var s = t.localScale; return v => t.localScale = Vector3.LerpUnclamped(s, endValue, v); });
 

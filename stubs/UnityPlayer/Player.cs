@@ -126,7 +126,7 @@ public class Player
         Engine.Frame();
     }
 
-    /// <summary>Down on from, two drags of (10, 0) at its point, then (with to) enter on to and a
+    /// <summary>Down on from, two drags of (20, 0) at its point, then (with to) enter on to and a
     /// drag to its point, then up on from; a frame after each step.</summary>
     void Drag(string from, string to, TextWriter output)
     {
@@ -139,7 +139,7 @@ public class Player
         Engine.Frame();
         for (int i = 0; i < 2; i++)
         {
-            data.delta = new Vector2(10, 0);
+            data.delta = new Vector2(20, 0);
             Send(a, data, ExecuteEvents.dragHandler);
             Engine.Frame();
         }

@@ -95,6 +95,10 @@ namespace BrivaRix.CallaVikView.WordJumblePlaySDK
         /// </summary>
         private Tween moveTween;
         /// <summary>
+        /// 移动前状态
+        /// </summary>
+        private CardState moveBackState;
+        /// <summary>
         /// 缩放动画
         /// </summary>
         private Tween scaleTween;
@@ -659,6 +663,11 @@ namespace BrivaRix.CallaVikView.WordJumblePlaySDK
             {
                 moveTween.Kill();
             }
+            // A return move cut short puts back the state it saved.
+            if (tempWordData.NowCardState == CardState.ShowCorrect)
+            {
+                tempWordData.NowCardState = moveBackState;
+            }
             // The lift is relative to the grid slot rather than the current y, so repeated calls
             // do not stack.
             moveTween = transform.DOLocalMoveY(tempTargetY + moveUpLength, 0.3f);
@@ -685,16 +694,15 @@ namespace BrivaRix.CallaVikView.WordJumblePlaySDK
                 moveTween.Kill();
             }
 
-            CardState tempState = tempWordData.NowCardState;
+            // A return move cut short still holds ShowCorrect; the state it saved is the real one.
+            CardState tempState = tempWordData.NowCardState == CardState.ShowCorrect ? moveBackState : tempWordData.NowCardState;
+            moveBackState = tempState;
             // While the move tween runs the state is held at ShowCorrect, so OnPointerDown ignores
             // the card and ResetInputData keeps its outline; the saved state is put back when the
-            // tween completes.
+            // tween completes, or by the next move that kills it.
             tempWordData.NowCardState = CardState.ShowCorrect;
             moveTween = transform.DOLocalMove(new Vector3(targetPosX, targetPosY, base.transform.localPosition.z), 0.3f).OnComplete(() =>
             {
-                // The state is restored only if the tween completes; killing the tween first (a
-                // new move, or Recycle) leaves the card at ShowCorrect until something sets its
-                // state again.
                 tempWordData.NowCardState = tempState;
                 if (setState)
                 {
@@ -838,7 +846,7 @@ namespace BrivaRix.CallaVikView.WordJumblePlaySDK
             if (canDrag)
             {
                 var deltaMoveDis = new Vector2(moveOffsetScale.x * eventData.delta.x, moveOffsetScale.y * eventData.delta.y);
-                moveLength += deltaMoveDis.SqrMagnitude();
+                moveLength += deltaMoveDis.magnitude;
                 if (moveLength > 30)
                 {
                     // CheckEnterLock is called here without a null check, so the message must

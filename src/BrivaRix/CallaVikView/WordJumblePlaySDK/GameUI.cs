@@ -553,7 +553,7 @@ namespace BrivaRix.CallaVikView.WordJumblePlaySDK
             // the old layout.
             if (type != NowAdType)
             {
-                SetLayoutForAd(type, (int)bannerHeight, (int)Screen.safeArea.yMin);
+                SetLayoutForAd(type, (int)bannerHeight, (int)(Screen.height - Screen.safeArea.yMax));
             }
         }
 

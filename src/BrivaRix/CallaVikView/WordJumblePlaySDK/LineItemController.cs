@@ -169,6 +169,7 @@ namespace BrivaRix.CallaVikView.WordJumblePlaySDK
         /// </summary>
         public void SetNormalState()
         {
+            OutLineAnimationGroup.DOKill();
             outLineImage.gameObject.SetAct(false);
             backgroundImage.color = colorArray[0];
         }
@@ -178,6 +179,7 @@ namespace BrivaRix.CallaVikView.WordJumblePlaySDK
         /// </summary>
         public void SetExtraState()
         {
+            OutLineAnimationGroup.DOKill();
             backgroundImage.color = colorArray[1];
             outLineImage.sprite = outLineSpriteArray[0];
             outLineImage.gameObject.SetAct(true);
@@ -200,6 +202,7 @@ namespace BrivaRix.CallaVikView.WordJumblePlaySDK
         /// </summary>
         public void ShowExtraState()
         {
+            OutLineAnimationGroup.DOKill();
             backgroundImage.color = colorArray[1];
             outLineImage.sprite = outLineSpriteArray[0];
             outLineImage.gameObject.SetAct(true);
@@ -220,6 +223,7 @@ namespace BrivaRix.CallaVikView.WordJumblePlaySDK
         /// </summary>
         public void HideExtraState()
         {
+            OutLineAnimationGroup.DOKill();
             // The fade-out always starts from fully opaque, whatever alpha the group had before.
             OutLineAnimationGroup.alpha = 1;
 
@@ -235,6 +239,7 @@ namespace BrivaRix.CallaVikView.WordJumblePlaySDK
         /// </summary>
         public void SetFinishState()
         {
+            OutLineAnimationGroup.DOKill();
             backgroundImage.color = colorArray[2];
             outLineImage.sprite = outLineSpriteArray[1];
             outLineImage.gameObject.SetAct(true);
@@ -254,6 +259,7 @@ namespace BrivaRix.CallaVikView.WordJumblePlaySDK
         /// </summary>
         public void ShowFinishState()
         {
+            OutLineAnimationGroup.DOKill();
             backgroundImage.color = colorArray[2];
             outLineImage.sprite = outLineSpriteArray[1];
             outLineImage.gameObject.SetAct(true);
@@ -271,6 +277,7 @@ namespace BrivaRix.CallaVikView.WordJumblePlaySDK
         /// </summary>
         public void HideFinishState()
         {
+            OutLineAnimationGroup.DOKill();
             OutLineAnimationGroup.alpha = 1;
 
             OutLineAnimationGroup.DOFade(0f, 0.8f).OnComplete(() =>
