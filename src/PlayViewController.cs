@@ -114,8 +114,6 @@ public class PlayViewController : MonoSingleton<PlayViewController>, IPlayViewCo
 
     public void Init(IPlayController playController, PlayController gamePlayCtrl)
     {
-        var tempRect = transform as RectTransform;
-
         tempPlayControllerNew = playController;
         tempPlayController = gamePlayCtrl;
     }
@@ -491,8 +489,7 @@ public class PlayViewController : MonoSingleton<PlayViewController>, IPlayViewCo
         //获取到数据后生成对应物品
         List<List<WordCellPlayData>> data = tempLayoutUEData.Map;
         windowCtrl.SetThemeInfo(tempLayoutUEData.ThemeInfo, false);
-        var count1 = data.Count;
-        for (int i = 0, iMax = count1; i < iMax; i++)
+        for (int i = 0, iMax = data.Count; i < iMax; i++)
         {
             //第一层循环的时候要实例化父物体
             GameObject tempLineObj =
@@ -658,8 +655,7 @@ public class PlayViewController : MonoSingleton<PlayViewController>, IPlayViewCo
         List<int> tempLine = new List<int>();
         //完成行信息
         List<int> finishLine = new List<int>();
-        var count1 = data.Count;
-        for (int i = 0, iMax = count1; i < iMax; i++)
+        for (int i = 0, iMax = data.Count; i < iMax; i++)
         {
             WordCellPlayData temp = data[i];
             // Cards are looked up by data Id. After a swap, ChangeChoose has already exchanged Ids
@@ -760,8 +756,7 @@ public class PlayViewController : MonoSingleton<PlayViewController>, IPlayViewCo
         //刷新结果特效时间
         float maxStateTime = 0;
 
-        var count = allLine.Count;
-        for (int i = 0, iMax = count; i < iMax; i++)
+        for (int i = 0, iMax = allLine.Count; i < iMax; i++)
         {
             LineItemController lineItemController = allLine[i];
             if (extraLine.Contains(i))
@@ -1194,15 +1189,13 @@ public class PlayViewController : MonoSingleton<PlayViewController>, IPlayViewCo
     /// </summary>
     private void DestoryAll()
     {
-        var count = allCard.Count;
-        for (int i = 0, iMax = count; i < iMax; i++)
+        for (int i = 0, iMax = allCard.Count; i < iMax; i++)
         {
             allCard[i].Recycle();
             UnityEngine.Object.Destroy(allCard[i].gameObject);
         }
 
-        var count1 = allLine.Count;
-        for (int i = 0, iMax = count1; i < iMax; i++)
+        for (int i = 0, iMax = allLine.Count; i < iMax; i++)
         {
             allLine[i].Recycle();
             UnityEngine.Object.Destroy(allLine[i].gameObject);
