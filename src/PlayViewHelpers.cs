@@ -476,7 +476,7 @@ public class PlayViewTextController : Singleton<PlayViewTextController>
         BrivaRix.HiBase.Common.TextData tempTextData = null;
         if (ResourceManager.TextDataPool.ContainsKey(key))
         {
-            tempTextData = ResourceManager.TextDataPool[key] as BrivaRix.HiBase.Common.TextData;
+            tempTextData = ResourceManager.TextDataPool[key];
             if (tempTextData != null)
             {
                 if (needColor) tempLabel.color = tempTextData.FontColor;
@@ -493,8 +493,7 @@ public class PlayViewTextController : Singleton<PlayViewTextController>
         BrivaRix.HiBase.Common.TextData tempTextData = null;
         if (ResourceManager.TextDataPool.ContainsKey(key))
         {
-            tempTextData = ResourceManager.TextDataPool[key] as BrivaRix.HiBase.Common.TextData;
-            // If the pooled entry is not a TextData, the cast gives null and this line throws.
+            tempTextData = ResourceManager.TextDataPool[key];
             TempColor = tempTextData.FontColor;
         }
         return TempColor;
@@ -505,7 +504,7 @@ public class PlayViewTextController : Singleton<PlayViewTextController>
         BrivaRix.HiBase.Common.TextData tempTextData = null;
         if (ResourceManager.TextDataPool.ContainsKey(key))
         {
-            tempTextData = ResourceManager.TextDataPool[key] as BrivaRix.HiBase.Common.TextData;
+            tempTextData = ResourceManager.TextDataPool[key];
             tempFont = tempTextData.TextFont;
         }
         return tempFont;
