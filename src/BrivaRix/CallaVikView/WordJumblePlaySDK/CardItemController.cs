@@ -651,13 +651,13 @@ namespace BrivaRix.CallaVikView.WordJumblePlaySDK
             selfRectTransform.sizeDelta = new Vector2(selfRectTransform.sizeDelta.x, baseHeight + moveUpLength * 2);
             // With two children the card goes to index 0, otherwise to 1, which keeps it behind
             // the dragged card but above index 0.
-            if (base.transform.parent.childCount == 2)
+            if (transform.parent.childCount == 2)
             {
-                base.transform.SetSiblingIndex(0);
+                transform.SetSiblingIndex(0);
             }
             else
             {
-                base.transform.SetSiblingIndex(1);
+                transform.SetSiblingIndex(1);
             }
             if (moveTween != null)
             {
@@ -701,7 +701,7 @@ namespace BrivaRix.CallaVikView.WordJumblePlaySDK
             // the card and ResetInputData keeps its outline; the saved state is put back when the
             // tween completes, or by the next move that kills it.
             tempWordData.NowCardState = CardState.ShowCorrect;
-            moveTween = transform.DOLocalMove(new Vector3(targetPosX, targetPosY, base.transform.localPosition.z), 0.3f).OnComplete(() =>
+            moveTween = transform.DOLocalMove(new Vector3(targetPosX, targetPosY, transform.localPosition.z), 0.3f).OnComplete(() =>
             {
                 tempWordData.NowCardState = tempState;
                 if (setState)
@@ -887,7 +887,7 @@ namespace BrivaRix.CallaVikView.WordJumblePlaySDK
             nowCanCheckEnter = false;
             if (!selfLock)
             {
-                base.transform.localScale = Vector3.one;
+                transform.localScale = Vector3.one;
             }
             // A card in its ShowCorrect move keeps its outline, and a Hint base state keeps the
             // hint outline sprite.
@@ -910,11 +910,11 @@ namespace BrivaRix.CallaVikView.WordJumblePlaySDK
         /// </summary>
         private void SetInputData()
         {
-            base.transform.SetAsLastSibling();
+            transform.SetAsLastSibling();
             if (!selfLock)
             {
                 // The 1.15 press scale is undone by ResetInputData.
-                base.transform.localScale = Vector3.one * 1.15f;
+                transform.localScale = Vector3.one * 1.15f;
             }
             // Turning off raycasts on MoveLayer lets pointer events reach the cards underneath
             // while this card is being held.
