@@ -58,8 +58,7 @@ public class ExtraUI : UIWindowBase
         }
         // A FullNumber of 0 makes this division produce NaN or infinity.
         ProgressImage.fillAmount = (float)uiData.NowCollectNumber / (float)uiData.FullNumber;
-        // The total is shown as a float, so 10 of 100 shows as "10/100".
-        ProgressLabel.text = string.Format("{0}/{1}", uiData.NowCollectNumber, (float)uiData.FullNumber);
+        ProgressLabel.text = string.Format("{0}/{1}", uiData.NowCollectNumber, uiData.FullNumber);
         AddGoldNumberLabel.text = "+" + uiData.AddGoldNumber.ToString();
         if (uiData.OpenCollectButton)
         {
